@@ -286,7 +286,7 @@ public class GameUI : BaseGameUI
 				}
 				// Tutorial replay is offered only in classic mode and not while a tutorial is
 				// already running.
-				if (!gameManager.isTutorial && GameManager.GameMode == GameModeType.CLASSIC) {
+				if (!gameManager.isTutorial && GameManager.GameMode == PigrushMode.Classic) {
 					if ( GUI.Button(new Rect(141,260,185,52), bt_play_tutorial) )
 					{
 						disableUI();
