@@ -28,8 +28,9 @@ public abstract class GameTest : IDisposable
 
 	protected static void Load(string scene) { EngineHost.LoadLevel(scene); EngineHost.Frame(); EngineHost.Frame(); }
 	protected static void Run(float seconds) { EngineHost.RunSeconds(seconds); }
-	protected static void Click(string label) { Assert.True(EngineHost.Click(label), label + " is not on the screen"); EngineHost.Frame(); }
-	protected static void Tap(float x, float y) { EngineHost.Click(x, y); EngineHost.Frame(); }
+	/// <summary>A click, then one more frame so the screen shows what it did.</summary>
+	protected static void Click(string label) { Assert.True(EngineHost.Click(label), label + " is not on the screen"); EngineHost.Frame(); EngineHost.Frame(); }
+	protected static void Tap(float x, float y) { EngineHost.Click(x, y); EngineHost.Frame(); EngineHost.Frame(); }
 	protected static void Key(KeyCode key) { EngineHost.HoldKey(key, true); EngineHost.Frame(); EngineHost.HoldKey(key, false); }
 	protected static Drawn Find(string text) { return EngineHost.Drawn.FirstOrDefault(d => d.Text == text); }
 	protected static bool Shows(string text) { return Find(text) != null; }
@@ -53,6 +54,5 @@ public abstract class GameTest : IDisposable
 	{
 		Die();
 		Click("bt_game_over");
-		EngineHost.Frame();
 	}
 }

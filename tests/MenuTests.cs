@@ -29,7 +29,6 @@ public class MenuTests : GameTest
 	{
 		Load("MainMenu");
 		Click("bt_play");
-		EngineHost.Frame();
 		Assert.True(Shows("Loading..."));
 		Assert.False(Find("bt_play").Enabled);
 		Run(0.1f);
@@ -69,12 +68,10 @@ public class MenuTests : GameTest
 		Load("MainMenu");
 		Assert.True(SoundManager.Instance.musicSource.isPlaying);
 		Click("bt_sound");
-		EngineHost.Frame();
 		Assert.False(Configuration.musicOn());
 		Assert.Equal(0, PlayerPrefs.GetInt("soundFx", 1));
 		Assert.False(SoundManager.Instance.musicSource.isPlaying);
 		Click("bt_sound_off");
-		EngineHost.Frame();
 		Assert.True(Configuration.musicOn() && SoundManager.Instance.musicSource.isPlaying);
 		Assert.Equal(1, PlayerPrefs.GetInt("soundFx", 0));
 		Assert.True(Shows("bt_sound"));
@@ -116,7 +113,6 @@ public class MenuTests : GameTest
 		Assert.False(Find("bt_play").Enabled);
 
 		Click("No");
-		EngineHost.Frame();
 		Assert.False(Shows("Are you sure you want to quit?"));
 		Assert.True(Find("bt_play").Enabled);
 	}
