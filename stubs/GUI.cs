@@ -10,7 +10,6 @@ namespace UnityEngine
 
 		public static void Box(Rect position, Texture image) { EngineHost.Draw("Box", position, NameOf(image)); }
 		public static void Box(Rect position, string text) { EngineHost.Draw("Box", position, text); }
-		public static void Label(Rect position, string text) { EngineHost.Draw("Label", position, text); }
 		public static void Label(Rect position, string text, GUIStyle style) { EngineHost.Draw("Label", position, text); }
 		public static void DrawTexture(Rect position, Texture image) { EngineHost.Draw("Texture", position, NameOf(image)); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }

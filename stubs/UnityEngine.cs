@@ -69,7 +69,6 @@ namespace UnityEngine
 
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, new object[0], options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { SendMessage(method, new object[] { value }, options); }
-		public void SendMessage(string method, object value) { SendMessage(method, new object[] { value }, SendMessageOptions.RequireReceiver); }
 
 		private void SendMessage(string method, object[] args, SendMessageOptions options)
 		{
@@ -173,18 +172,18 @@ namespace UnityEngine
 		public static Matrix4x4 Scale(Vector3 v) { return new Matrix4x4 { m00 = v.x, m11 = v.y }; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum KeyCode { None, Escape, Menu }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum TouchScreenKeyboardType { Default, ASCIICapable }
-	public enum RuntimePlatform { LinuxEditor, OSXEditor, WindowsEditor, IPhonePlayer, Android }
+	public enum TextAnchor { MiddleLeft, MiddleCenter, MiddleRight }
+	public enum ScaleMode { ScaleAndCrop }
+	public enum KeyCode { Escape, Menu }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
+	public enum TouchScreenKeyboardType { ASCIICapable }
+	public enum RuntimePlatform { LinuxEditor, IPhonePlayer, Android }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public struct Touch
 	{
 		public TouchPhase phase;
-		public Vector2 position, deltaPosition;
+		public Vector2 deltaPosition;
 		public float deltaTime;
 	}
 
@@ -241,7 +240,6 @@ namespace UnityEngine
 		internal static Dictionary<string, object> values = new Dictionary<string, object>();
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int) v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static string GetString(string key) { return GetString(key, ""); }

@@ -25,6 +25,8 @@ public class GameTests : GameTest
 		Assert.Equal(State.Start, GameManager.GameState);
 		int score = ScoreManager.Instance.currentScore;
 		Run(0.5f);
+		Die();
+		Assert.Equal(State.Start, GameManager.GameState);
 		Assert.Equal(score, ScoreManager.Instance.currentScore);
 		Assert.False(SoundManager.Instance.musicSource.isPlaying);
 
