@@ -139,7 +139,7 @@ public class GameTests : GameTest
 		Click("bt_playagain");
 		Run(0.2f);
 		Assert.Equal(State.Playing, GameManager.GameState);
-		Assert.Equal(1, Configuration.localScores.Count);
+		Assert.Single(Configuration.localScores);
 
 		GameOver();
 		Key(KeyCode.Escape);
