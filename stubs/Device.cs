@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		internal object target;
 		internal AndroidJavaObject(object target) { this.target = target; }
-		public void Call(string methodName, params object[] args) { JavaBridge.Invoke(target, methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return JavaBridge.Wrap<T>(JavaBridge.Invoke(target, methodName, args)); }
 		public IntPtr GetRawObject() { return JavaBridge.Handle(target); }
 	}

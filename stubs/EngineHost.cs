@@ -175,11 +175,7 @@ namespace UnityEngine
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 					if (m.Name == method && m.GetParameters().Length == args.Length)
 					{
-						try
-						{
-							object result = m.Invoke(c, args);
-							if (result is IEnumerator) StartCoroutine((MonoBehaviour) c, (IEnumerator) result);
-						}
+						try { m.Invoke(c, args); }
 						catch (TargetInvocationException e) { Report(e.InnerException); }
 						return true;
 					}

@@ -12,7 +12,6 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 using System.Web;
-using UnityEngine;
 
 public class GameServer
 {
@@ -49,10 +48,13 @@ public class GameServer
 			catch (Exception) { return; }
 			NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
 			string answer;
-			try { lock (scores) answer = Answer(context.Request.Url.AbsolutePath, form); }
-			catch (Exception e) { answer = null; context.Response.StatusCode = 400; EngineHost.Print("[game server] bad request: " + e.Message); }
-			if (answer == null && context.Response.StatusCode == 200) context.Response.StatusCode = 404;
-			byte[] body = Encoding.UTF8.GetBytes(answer ?? "error");
+			try
+			{
+				lock (scores) answer = Answer(context.Request.Url.AbsolutePath, form);
+				context.Response.StatusCode = answer == null ? 404 : 200;
+			}
+			catch (Exception e) { answer = e.Message; context.Response.StatusCode = 400; }
+			byte[] body = Encoding.UTF8.GetBytes(answer ?? "not found");
 			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 		}
