@@ -107,7 +107,7 @@ public class DeviceTests : GameTest
 	}
 
 	[Fact]
-	public void BannersShowOnTheMenuAndHideOnTheScoresScreenAndStore()
+	public void BannersShowOnTheMenuAndHideOnTheScoresScreen()
 	{
 		Load("MainMenu");
 		Assert.True(Printed("[native] ShowAd()"));
