@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Program
 {
-	private const string Usage = "commands: click NAME | click X Y | key Escape|Menu | type TEXT | hit Fire|Ditch | drag DY | earn N | focus off|on | wait SECONDS | quit";
+	private const string Usage = "commands: click NAME | click X Y | key Escape|Menu [SECONDS] | type TEXT | hit Fire|Ditch | drag DY | earn N | focus off|on | wait SECONDS | quit";
 
 	public static void Main(string[] args)
 	{
@@ -38,10 +38,12 @@ public static class Program
 				else if (!EngineHost.Click(rest)) { Console.WriteLine("no button \"" + rest + "\" on the screen"); continue; }
 				break;
 			case "key":
+				string[] keyWords = rest.Split(' ');
 				KeyCode key;
-				if (!Enum.TryParse(rest, out key)) { Console.WriteLine("keys: Escape, Menu"); continue; }
+				if (!Enum.TryParse(keyWords[0], out key)) { Console.WriteLine("keys: Escape, Menu"); continue; }
 				EngineHost.HoldKey(key, true);
-				EngineHost.Frame();
+				if (keyWords.Length > 1) EngineHost.RunSeconds(float.Parse(keyWords[1], CultureInfo.InvariantCulture));
+				else EngineHost.Frame();
 				EngineHost.HoldKey(key, false);
 				break;
 			case "type":
