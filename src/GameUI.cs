@@ -191,7 +191,7 @@ public class GameUI : BaseGameUI
 	
 	void Update()
 	{
-		if ( Input.GetKey(KeyCode.Escape) || Input.GetKey(KeyCode.Menu) )
+		if ( Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu) )
 		{	
 			if ( GameManager.GameState == State.Playing )
 			{
@@ -208,8 +208,8 @@ public class GameUI : BaseGameUI
 				showLoading();
 				// The GameOver branch matches the Menu button on the game-over panel: input is
 				// disabled and the loading overlay shown before scores are checked and submitted,
-				// and the main menu loads only from the completion callback. GetKey is true on
-				// every frame the key is held, so this block can run more than once per press.
+				// and the main menu loads only from the completion callback. GetKeyDown is true
+				// only on the frame the key goes down, so this block runs once per press.
 				StartCoroutine(manageScoresAnd(delegate() { ViewManager.getInstance().LoadMainMenu(); }));
 				AndroidNativeInterface.FlurryLogEventCall( FlurryEvent.BTN_MENU );
 			}
@@ -316,9 +316,9 @@ public class GameUI : BaseGameUI
 			}
 			if ( currentState == State.Loading )
 			{
-				// Centred by pixel Screen size while the rest of the layout uses native-resolution
-				// units inside the resize block.
-				GUI.Button(new Rect((Screen.width/2)-(bt_loading.width/2),(Screen.height/2)-(bt_loading.height/2),bt_loading.width,bt_loading.height), bt_loading);
+				// Centred in native-resolution units, as the rest of the layout inside the resize
+				// block.
+				GUI.Button(new Rect((Configuration.NativeResolution.x/2)-(bt_loading.width/2),(Configuration.NativeResolution.y/2)-(bt_loading.height/2),bt_loading.width,bt_loading.height), bt_loading);
 			}
 			
 			EndUIResizing();
@@ -538,6 +538,7 @@ public class GameUI : BaseGameUI
 	private void fbTemplateFailure( string message ) {
 		Debugger.Log("error: " + message);
 		hideLoading();
+		enableUI();
 		showAlert("oops! No internet connection. Please try again later.");
 	}
 	

@@ -147,9 +147,9 @@ public class HighScoreUI : BaseUI
 			scrolling = true;			
 		}		
 		
-		// GetKey stays true while the key is held, so this branch repeats every frame until the
-		// scene changes.
-		if(Input.GetKey(KeyCode.Escape))
+		// GetKeyDown is true only on the frame the key goes down, so a held key loads the menu
+		// once.
+		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			this.disableUI();
 			this.showLoading();
@@ -426,7 +426,7 @@ public class HighScoreUI : BaseUI
 			});
 		}
 
-		if( GUI.Button(new Rect(238,51,88,28), string.Empty))
+		if( GUI.Button(new Rect(249,51,88,28), string.Empty))
 		{
 			this.UIClickManaged(delegate {
 				this.resetScrollPosition();

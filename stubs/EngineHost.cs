@@ -32,6 +32,7 @@ namespace UnityEngine
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> pressedKeys = new HashSet<KeyCode>();
 		internal static Touch[] touches = new Touch[0];
 		internal static TouchScreenKeyboard keyboard;
 		internal static Stack<Vector2> scrollOffsets = new Stack<Vector2>();
@@ -62,8 +63,8 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) Object.Destroy(go);
-			routines.Clear(); touchQueue.Clear(); messages.Clear(); heldKeys.Clear();
-			PlayerPrefs.values.Clear(); JavaBridge.classes.Clear(); Output.Clear(); Errors.Clear(); Drawn.Clear();
+			routines.Clear(); touchQueue.Clear(); messages.Clear(); heldKeys.Clear(); pressedKeys.Clear();
+			PlayerPrefs.values.Clear(); JavaBridge.classes.Clear(); JavaBridge.localRefs.Clear(); Output.Clear(); Errors.Clear(); Drawn.Clear();
 			keyboard = null; pendingLevel = null; LoadedLevel = null; click = null;
 			frame = 0; Time.time = 0; Platform = RuntimePlatform.LinuxEditor;
 		}
@@ -99,6 +100,7 @@ namespace UnityEngine
 			Broadcast("OnGUI");
 			Drawn = drawing;
 			click = null;
+			pressedKeys.Clear();
 			foreach (Routine r in routines.ToArray()) if (r.wait is WaitForEndOfFrame) Step(r);
 			routines.RemoveAll(r => r.done);
 		}
@@ -116,7 +118,8 @@ namespace UnityEngine
 			return button != null;
 		}
 
-		public static void HoldKey(KeyCode key, bool held) { if (held) heldKeys.Add(key); else heldKeys.Remove(key); }
+		/// <summary>Puts a key down (it reads as pressed on the next frame only) or lifts it.</summary>
+		public static void HoldKey(KeyCode key, bool held) { if (!held) heldKeys.Remove(key); else if (heldKeys.Add(key)) pressedKeys.Add(key); }
 
 		/// <summary>A finger put down, moved by dy (upwards positive, as in Unity) and lifted, over three frames.</summary>
 		public static void Drag(float dy)

@@ -200,6 +200,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKey(KeyCode key) { return EngineHost.heldKeys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return EngineHost.pressedKeys.Contains(key); }
 		public static Touch[] touches { get { return EngineHost.touches; } }
 	}
 

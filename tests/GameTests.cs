@@ -131,7 +131,7 @@ public class GameTests : GameTest
 	}
 
 	[Fact]
-	public void PlayAgainAndTheBackKeyLeaveGameOverEvenWithNoServer()
+	public void PlayAgainAndTheBackKeyLeaveGameOverOnceEvenWithNoServer()
 	{
 		Configuration.GATEWAY = DeadGateway;
 		Play();
@@ -142,8 +142,7 @@ public class GameTests : GameTest
 		Assert.Single(Configuration.localScores);
 
 		GameOver();
-		Key(KeyCode.Escape);
-		Run(0.2f);
+		Key(KeyCode.Escape, 0.2f);
 		Assert.Equal("MainMenu", EngineHost.LoadedLevel);
 		Assert.Equal(2, Configuration.localScores.Count);
 	}

@@ -31,7 +31,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>A click, then one more frame so the screen shows what it did.</summary>
 	protected static void Click(string label) { Assert.True(EngineHost.Click(label), label + " is not on the screen"); EngineHost.Frame(); EngineHost.Frame(); }
 	protected static void Tap(float x, float y) { EngineHost.Click(x, y); EngineHost.Frame(); EngineHost.Frame(); }
-	protected static void Key(KeyCode key) { EngineHost.HoldKey(key, true); EngineHost.Frame(); EngineHost.HoldKey(key, false); }
+	protected static void Key(KeyCode key, float heldFor = 0f) { EngineHost.HoldKey(key, true); EngineHost.Frame(); Run(heldFor); EngineHost.HoldKey(key, false); }
 	protected static Drawn Find(string text) { return EngineHost.Drawn.FirstOrDefault(d => d.Text == text); }
 	protected static bool Shows(string text) { return Find(text) != null; }
 	protected static bool Printed(string line) { return EngineHost.Output.Contains(line); }
