@@ -175,11 +175,9 @@ public class BaseUI : MonoBehaviour
 		}
 		if (_showAlert)
 		{
-			// Dismissing an alert gives the screen its clicks back.
 			if (GUI.Button(new Rect(190, 275, 100, 30), "OK"))
 			{
 				hideAlert();
-				enableUI();
 			}
 		}
 		else if (_showPromptMessage)
