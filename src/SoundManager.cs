@@ -103,12 +103,13 @@ public class SoundManager : MonoBehaviour
 		
 		myDel = del;
 		
-		// Volume goes to zero before Play so the fade-in starts silent. No audiosource key is
-		// given here, unlike the fade-out.
+		// Volume goes to zero before Play so the fade-in starts silent. The music source is
+		// given, as in the fade-out, since it sits on the target object.
 		musicSource.volume = 0;
 		playDefaultMusic();
 		
 		Hashtable args = new Hashtable();
+		args.Add("audiosource", musicSource);
 		args.Add("volume", (float) 0.5f);
 		args.Add("time", (float) 0.5f);
 		args.Add("easetype", iTween.EaseType.easeOutCubic);

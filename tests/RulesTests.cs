@@ -27,6 +27,16 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
+	public void MusicFadesInOnTheTargetsSource()
+	{
+		SoundManager sound = (SoundManager) new GameObject("Sound").AddComponent(typeof(SoundManager));
+		sound.target = new GameObject("Speaker");
+		sound.musicFadeIn(delegate { });
+		Run(0.6f);
+		Assert.Equal(0.5f, sound.musicSource.volume, 3);
+	}
+
+	[Fact]
 	public void PlayMusicResourceSwapsTheClipAfterTheFade()
 	{
 		Load("MainMenu");
