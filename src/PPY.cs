@@ -129,6 +129,7 @@ public static void UnlockAchievement(int aid,string obj,string callback){
 				list_int[i] = AndroidJNI.GetIntArrayElement(RawclassIntPtr, i);
 				list_object[i] = AndroidJNI.GetObjectArrayElement(RawclassIntPtr1,i);
 				list_str[i] = AndroidJNI.GetStringUTFChars(list_object[i]);
+				AndroidJNI.DeleteLocalRef(list_object[i]);
 				PPYUser user = new PPYUser();
 				user.id = list_int[i];
 				user.name = list_str[i];

@@ -29,14 +29,24 @@ namespace UnityEngine
 	{
 		public static int GetArrayLength(IntPtr array) { return ((Array) JavaBridge.handles[(int) array]).Length; }
 		public static int GetIntArrayElement(IntPtr array, int index) { return ((int[]) JavaBridge.handles[(int) array])[index]; }
-		public static IntPtr GetObjectArrayElement(IntPtr array, int index) { return JavaBridge.Handle(((Array) JavaBridge.handles[(int) array]).GetValue(index)); }
 		public static string GetStringUTFChars(IntPtr str) { return (string) JavaBridge.handles[(int) str]; }
+		public static void DeleteLocalRef(IntPtr obj) { JavaBridge.localRefs.Remove((int) obj); }
+
+		/// <summary>A new local reference; as on a device, the main thread holds at most 512 of them.</summary>
+		public static IntPtr GetObjectArrayElement(IntPtr array, int index)
+		{
+			IntPtr handle = JavaBridge.Handle(((Array) JavaBridge.handles[(int) array]).GetValue(index));
+			JavaBridge.localRefs.Add((int) handle);
+			if (JavaBridge.localRefs.Count > 512) throw new Exception("JNI ERROR (app bug): local reference table overflow (max=512)");
+			return handle;
+		}
 	}
 
 	public static class JavaBridge
 	{
 		internal static readonly Dictionary<string, Type> classes = new Dictionary<string, Type>();
 		internal static readonly List<object> handles = new List<object> { null };
+		internal static readonly HashSet<int> localRefs = new HashSet<int>();
 
 		internal static Type Find(string className)
 		{

@@ -172,6 +172,7 @@ public class DeviceTests : GameTest
 		Assert.Empty(PPY.GetFriends());
 		for (int i = 1; i <= 120; i++) PPYSocialStandIn.AddFriend(i, "friend" + i);
 		PPYUser[] friends = PPY.GetFriends();
+		for (int i = 0; i < 5; i++) friends = PPY.GetFriends();
 		Assert.Equal(100, friends.Length);
 		Assert.Equal(100, friends[99].id);
 		Assert.Equal("friend100", friends[99].name);
