@@ -95,8 +95,8 @@ public class MainMenuUI : BaseUI
 
 	void FixedUpdate()
 	{
-		// GetKey repeats while held. stopCheckingBackKey, cleared 0.5 s later, makes a hold count
-		// as one press.
+		// GetKey repeats while held. stopCheckingBackKey, cleared 0.5 s later once the key is up,
+		// makes a hold count as one press.
 		if(Input.GetKey(KeyCode.Escape) || Input.GetKey(KeyCode.Menu))
 		{
 			if(!stopCheckingBackKey)
@@ -119,6 +119,8 @@ public class MainMenuUI : BaseUI
 	private IEnumerator backKeyPressAfterAction()
 	{
 		yield return new WaitForSeconds(0.5f);
+		while(Input.GetKey(KeyCode.Escape) || Input.GetKey(KeyCode.Menu))
+			yield return null;
 		
 		this.stopCheckingBackKey = false;
 	}	
