@@ -145,16 +145,14 @@ public class StatsManager : MonoBehaviour {
 	
 	public void updateStat(Stats stat, int value, StatOperation operation)
 	{
-		// If the dictionary is null, saveStats below is still reached with null and its foreach
-		// throws.
 		Hashtable instantStats = Configuration.statsDictionary;
 		if (instantStats !=	null)
 		{
 			operate(ref instantStats, stat, operation, value);
+			
+			// Save locally
+			saveStats(instantStats);
 		}
-		
-		// Save locally
-		saveStats(instantStats);
 		instantStats = null;
 	}
 	
