@@ -198,7 +198,7 @@ public class CurrencyManager : MonoBehaviour {
 
 	public bool canSpendPoints(int points)
 	{
-		if (totalPoints + awardedPoints >= spentPoints + points)
+		if (totalPoints >= points)
 		{
 			return true;
 		}
@@ -217,9 +217,10 @@ public class CurrencyManager : MonoBehaviour {
 			Debug.Log("syncing points with no engine");
 
 			// The adjusted total is read before the pending value is cleared, then stored. For
-			// example, stored 10 and spent 3 becomes stored 7 and spent 0.
+			// example, stored 10 and spent 3 becomes stored 7 and spent 0. A pending award is left
+			// out of it here and stored below.
 			if (spentPoints>0) {
-				int temp = totalPoints;
+				int temp = totalPoints - awardedPoints;
 				spentPoints = 0;
 				totalPoints = temp;
 			}

@@ -62,17 +62,20 @@ public class Youmi : CurrencyEngineBase
 
 		bool queriedPoints = false;
 
-		// Pushes pending awards to the provider. The pending amount is then cleared without
-		// checking the result.
+		// Pushes pending awards to the provider. A failed award stays pending and is sent again
+		// on the next sync.
 		if (CurrencyManager.getInstance().awardedPoints > 0)
 		{
 			object[] v = { CurrencyManager.getInstance().awardedPoints };
 			bool awarded = pointsManager.Call<bool>("awardPoints", v);
 			Debug.Log("Youmi - awardPoints result: " + awarded);
 
-			Debug.Log("Youmi - points awardPoints success: " + v[0]);
+			if (awarded)
+			{
+				Debug.Log("Youmi - points awardPoints success: " + v[0]);
 			
-			CurrencyManager.getInstance().awardedPoints = 0;
+				CurrencyManager.getInstance().awardedPoints = 0;
+			}
 			queriedPoints = true;
 		}
 		
