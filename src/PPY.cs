@@ -99,40 +99,40 @@ public class PPY {
 /// result is delivered to the named callback on obj.
 /// </summary>
 public static void UnlockAchievement(int aid,string obj,string callback){
-        AndroidJavaClass ppymsg = new AndroidJavaClass("com.papaya.social.PPYSocial");
-        ppymsg.CallStatic("unlockAchievement",aid,obj,callback);
+        AndroidJavaClass ppySocial = new AndroidJavaClass("com.papaya.social.PPYSocial");
+        ppySocial.CallStatic("unlockAchievement",aid,obj,callback);
     }
 
     public static PPYUser[] GetFriends (){
-			AndroidJavaClass ppymsg = new AndroidJavaClass("com.papaya.social.PPYSocial");
-        AndroidJavaObject list = ppymsg.CallStatic<AndroidJavaObject>("listFriends");
+			AndroidJavaClass ppySocial = new AndroidJavaClass("com.papaya.social.PPYSocial");
+        AndroidJavaObject list = ppySocial.CallStatic<AndroidJavaObject>("listFriends");
 			// listFriends returns a two-element list. Index 0 holds an int array of ids and index
 			// 1 a parallel string array of names; entry i of each describes the same friend.
-			AndroidJavaObject list0 = list.Call<AndroidJavaObject>("get", 0);
-			IntPtr RawclassIntPtr = list0.GetRawObject();
+			AndroidJavaObject idArray = list.Call<AndroidJavaObject>("get", 0);
+			IntPtr idArrayPtr = idArray.GetRawObject();
 			// The size comes from the id array alone. The name array is indexed with the same
 			// bound, so it must be at least this long.
-			int size = AndroidJNI.GetArrayLength(RawclassIntPtr);
+			int size = AndroidJNI.GetArrayLength(idArrayPtr);
 			// Caps the result at 100 friends. Both Java arrays are read only up to this count, so
 			// any entries past it are dropped.
 			if (size>100) {
 				size = 100;
 			}
-			int[] list_int = new int[size];
+			int[] ids = new int[size];
 			
-			AndroidJavaObject list1 = list.Call<AndroidJavaObject>("get", 1);
-			IntPtr RawclassIntPtr1 = list1.GetRawObject();
-			string[] list_str = new string [size];
-			IntPtr[] list_object = new IntPtr[size];
+			AndroidJavaObject nameArray = list.Call<AndroidJavaObject>("get", 1);
+			IntPtr nameArrayPtr = nameArray.GetRawObject();
+			string[] names = new string [size];
+			IntPtr[] nameRefs = new IntPtr[size];
 			PPYUser[] friends = new PPYUser[size];
 			for (int i=0; i<size; i++) {
-				list_int[i] = AndroidJNI.GetIntArrayElement(RawclassIntPtr, i);
-				list_object[i] = AndroidJNI.GetObjectArrayElement(RawclassIntPtr1,i);
-				list_str[i] = AndroidJNI.GetStringUTFChars(list_object[i]);
-				AndroidJNI.DeleteLocalRef(list_object[i]);
+				ids[i] = AndroidJNI.GetIntArrayElement(idArrayPtr, i);
+				nameRefs[i] = AndroidJNI.GetObjectArrayElement(nameArrayPtr,i);
+				names[i] = AndroidJNI.GetStringUTFChars(nameRefs[i]);
+				AndroidJNI.DeleteLocalRef(nameRefs[i]);
 				PPYUser user = new PPYUser();
-				user.id = list_int[i];
-				user.name = list_str[i];
+				user.id = ids[i];
+				user.name = names[i];
 				friends[i] = user;
 			}
 			
@@ -147,26 +147,26 @@ public static void UnlockAchievement(int aid,string obj,string callback){
         // number of records throws IndexOutOfRangeException.
         int count = int.Parse(dataSource[0]);
         PPYAchievement[] list = new PPYAchievement[count];
-        string[] strarray;
+        string[] fields;
         for(int i=0;i<count;i++){
             // Titles or descriptions containing ',' or ';' shift the fields, because the split has
             // no escaping.
-            strarray = dataSource[i + 1].Split(',');
+            fields = dataSource[i + 1].Split(',');
             list[i] = new PPYAchievement();
-            list[i].id = int.Parse(strarray[0]);
-            list[i].title = strarray[1];
-            list[i].description = strarray[2];
+            list[i].id = int.Parse(fields[0]);
+            list[i].title = fields[1];
+            list[i].description = fields[2];
             // Only the exact lowercase string "true" gives true. Any other text, including "True",
             // gives false.
-            list[i].secret = strarray[3] == "true" ? true : false;
-            list[i].unlock = strarray[4] == "true" ? true : false;
+            list[i].secret = fields[3] == "true";
+            list[i].unlock = fields[4] == "true";
         }
         return list;
     }
 
     public static void ListAchievements(string obj,string callback){
-        AndroidJavaClass ppymsg = new AndroidJavaClass("com.papaya.social.PPYSocial");
-        ppymsg.CallStatic("listAchievements",obj,callback);
+        AndroidJavaClass ppySocial = new AndroidJavaClass("com.papaya.social.PPYSocial");
+        ppySocial.CallStatic("listAchievements",obj,callback);
     }
 }
 
