@@ -24,14 +24,14 @@ public class Youmi : CurrencyEngineBase
 		currentActivity = activityClass.GetStatic<AndroidJavaObject>("currentActivity");
 		object[] args = new object[1];
 		args[0] = currentActivity;
-		AndroidJavaClass ncloudClass = new AndroidJavaClass("net.youmi.android.offers.OffersManager");
+		AndroidJavaClass managerClass = new AndroidJavaClass("net.youmi.android.offers.OffersManager");
 		
 		// Both managers are fetched from their getInstance methods with the current activity as
 		// the argument.
-		offersManager = ncloudClass.CallStatic<AndroidJavaObject>("getInstance", args);
+		offersManager = managerClass.CallStatic<AndroidJavaObject>("getInstance", args);
 
-		ncloudClass = new AndroidJavaClass("net.youmi.android.offers.PointsManager");
-		pointsManager = ncloudClass.CallStatic<AndroidJavaObject>("getInstance", args);
+		managerClass = new AndroidJavaClass("net.youmi.android.offers.PointsManager");
+		pointsManager = managerClass.CallStatic<AndroidJavaObject>("getInstance", args);
 
 		syncPoints();
 		CurrencyManager.getInstance().freePointsOneTime(6, "免费的红心。;恭喜你！你获得了 %HEARTS% 个免费的红心！");
@@ -126,7 +126,7 @@ public class Youmi : CurrencyEngineBase
 	public void onPointsReceived(string points)
 	{
 		Debug.Log("Youmi! - onPointsReceived");
-		AndroidNativeInterface.Instance.showDialog("免费的红心。;恭喜你！你获得了 %HEARTS% 个免费的红心！".Replace("%HEARTS%", points.ToString()));
+		AndroidNativeInterface.Instance.showDialog("免费的红心。;恭喜你！你获得了 %HEARTS% 个免费的红心！".Replace("%HEARTS%", points));
 	}
 	
 	#endregion
