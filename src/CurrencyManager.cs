@@ -177,7 +177,7 @@ public class CurrencyManager : MonoBehaviour {
 		{
 			PlayerPrefs.SetString("Award10FreeLivesOneTime", "si");
 
-			pointsAward((int) points);
+			pointsAward(points);
 			AndroidNativeInterface.Instance.showDialog(message.Replace("%HEARTS%", points.ToString()));
 		}
 	}

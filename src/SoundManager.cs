@@ -77,8 +77,8 @@ public class SoundManager : MonoBehaviour
 		
 		Hashtable args = new Hashtable();
 		args.Add("audiosource", musicSource);
-		args.Add("volume", (float) 0);
-		args.Add("time", (float) 0.8);
+		args.Add("volume", 0f);
+		args.Add("time", 0.8f);
 		args.Add("easetype", iTween.EaseType.easeOutCubic);
 		// onFinish calls myDel without a null check, so callers must pass a delegate.
 		args.Add("oncomplete", "onFinish");
@@ -110,8 +110,8 @@ public class SoundManager : MonoBehaviour
 		
 		Hashtable args = new Hashtable();
 		args.Add("audiosource", musicSource);
-		args.Add("volume", (float) 0.5f);
-		args.Add("time", (float) 0.5f);
+		args.Add("volume", 0.5f);
+		args.Add("time", 0.5f);
 		args.Add("easetype", iTween.EaseType.easeOutCubic);
 		args.Add("oncomplete", "onFinish");
 		args.Add("oncompletetarget", gameObject);

@@ -252,7 +252,7 @@ public class StatsManager : MonoBehaviour {
 		{
 			// The integer division floors before CeilToInt, so 1999 gives 1+3=4 and 2000 gives
 			// 2+3=5. Zero gives 1 and negatives give 0.
-			return Mathf.CeilToInt((int) mpscore / 1000) + 3;
+			return Mathf.CeilToInt(mpscore / 1000) + 3;
 		}
 		
 		return 0;
