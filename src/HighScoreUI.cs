@@ -121,14 +121,14 @@ public class HighScoreUI : BaseUI
 	
 	void FixedUpdate()
 	{
-		foreach(Touch tt in Input.touches)
+		foreach(Touch touch in Input.touches)
 		{
-			if(tt.phase == TouchPhase.Began)
-				touchBegin(tt);
-			else if (tt.phase == TouchPhase.Moved)
-				touchMove(tt);
-			else if (tt.phase == TouchPhase.Ended || tt.phase == TouchPhase.Canceled)
-				touchEnd(tt);
+			if(touch.phase == TouchPhase.Began)
+				touchBegin(touch);
+			else if (touch.phase == TouchPhase.Moved)
+				touchMove(touch);
+			else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+				touchEnd(touch);
 		}
 	}
 	
@@ -177,10 +177,7 @@ public class HighScoreUI : BaseUI
 	
 	float calcScrollYEndPosition(Touch evt)
 	{
-		float endpos = hsScrollPos.y + evt.deltaPosition.y * Mathf.Sqrt (5 + evt.deltaTime);
-		
-	
-		return endpos;
+		return hsScrollPos.y + evt.deltaPosition.y * Mathf.Sqrt (5 + evt.deltaTime);
 	}
 	
 	private void updateScrollView()
@@ -441,7 +438,7 @@ public class HighScoreUI : BaseUI
 		if(localScores != null)
 		{
 			float xPos = 5;
-			float yPos = 25*1;
+			float yPos = 25;
 			
 			float yy = 0;
 			
@@ -487,7 +484,7 @@ public class HighScoreUI : BaseUI
 		if(scores != null)
 		{			
 			float xPos = 0;
-			float yPos = 25*1;
+			float yPos = 25;
 			float yy = 0;
 			
 			int count = scores.Count;
@@ -532,7 +529,7 @@ public class HighScoreUI : BaseUI
 		if(localStats != null)
 		{
 			float xPos = 5;
-			float yPos = 25*1;
+			float yPos = 25;
 			float yy = 0;
 						
 			int count = localStats.Count;
